@@ -316,6 +316,7 @@ public class GameManager : MonoBehaviour
     }
     public void RateUs()
     {
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
     public void CalculateLevelProgress()
     {
