@@ -17,7 +17,7 @@ public class GameManager : MonoBehaviour
     public Text txtDesc, txtTime, txtProgress, txtObjectiveText, txtHealthPercent;
     public GameObject[] CFPanel;
     public static GameManager Instance;
-    bool start;
+    bool start, ended;
     public Image ProgressImage;
     public GameObject LoadingScreen, IpadObjective, HowToPlay;
     float total_Obj, ValueToAdd;
@@ -59,7 +59,7 @@ public class GameManager : MonoBehaviour
     {
         // Escape first closes tablet subpages, then the tablet itself; it only pauses when nothing
         // is open and it resumes when paused. It is ignored once a win or loss has been raised.
-        if (CF2Input.GetKeyDown(KeyCode.Escape) && winFlag == false && loseFlag == false)
+        if (CF2Input.GetKeyDown(KeyCode.Escape) && winFlag == false && loseFlag == false && ended == false)
         {
             // Screen here is the tablet GameObject field, not UnityEngine.Screen.
             if (Screen.activeInHierarchy && PausePanel.activeInHierarchy == false)
@@ -90,11 +90,13 @@ public class GameManager : MonoBehaviour
         if (winFlag == true)
         {
             winFlag = false;
+            ended = true;
             StartCoroutine(Show("win"));
         }
         if (loseFlag == true)
         {
             loseFlag = false;
+            ended = true;
             StartCoroutine(Show("lost"));
         }
     }

@@ -140,8 +140,8 @@ public class GameTests
         Run("key Escape");
         Assert.False(Shown("Tablet") || Shown("PausePanel"));
 
-        Run("lose", "key Escape");
-        Assert.False(Shown("PausePanel"));
+        Run("lose", "key Escape", "wait 2.1", "key Escape");
+        Assert.True(Shown("LoosePanel") && !Shown("PausePanel"));
     }
 
     [Fact]
