@@ -51,7 +51,7 @@ public class CutScene : MonoBehaviour
         soldiercam.SetActive(true);
         walk = true;
         warp2.SetActive(false);
-        soldier.gameObject.GetComponent<Animator>().enabled = true;
+        soldier.GetComponent<Animator>().enabled = true;
         Invoke("BattlebtnActive", 2f);
     }
     void BattlebtnActive()

@@ -46,7 +46,7 @@ public class GameManager : MonoBehaviour
         // Every enemy and objective is an equal share of progress, e.g. 8 enemies + 2 objectives =
         // 10, so each one adds 10%. A scene with neither gives 100 / 0 = infinity.
         total_Obj = EnemiesCount.Instance.enemies.Length + EnemiesCount.Instance.objective.Length;
-        ValueToAdd = (100) / total_Obj;
+        ValueToAdd = 100 / total_Obj;
         Incr_value = 0;
         HealthSlider.value = 100;
         txtHealthPercent.text = string.Empty;
@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour
             txtObjectiveText.text = string.Empty;
             // The mission objective text is indexed by build index minus 2, so the array order
             // must match the scene order.
-            txtObjectiveText.text = objectivess[SceneManager.GetActiveScene().buildIndex - 2].ToString();
+            txtObjectiveText.text = objectivess[SceneManager.GetActiveScene().buildIndex - 2];
             StartCoroutine(TypeText("Showing Objectives for this mission..."));
         }
         else if (casee == 2)
@@ -327,6 +327,6 @@ public class GameManager : MonoBehaviour
         // An empty format prints the full float, e.g. 33.33333%.
         txtProgress.text = Incr_value.ToString(string.Empty) + "%";
         // fillAmount takes 0 to 1, so the percentage is divided by 100.
-        ProgressImage.fillAmount = (Incr_value)/100;
+        ProgressImage.fillAmount = Incr_value / 100;
     }
 }

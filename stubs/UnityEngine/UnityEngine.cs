@@ -50,7 +50,6 @@ namespace UnityEngine
             transform = new Transform { gameObject = this };
             PlayerLoop.objects.Add(this);
         }
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value)
         {
