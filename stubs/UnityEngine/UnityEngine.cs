@@ -112,7 +112,6 @@ namespace UnityEngine
         }
     }
 
-    public static class Random { }
     public class Animator : Behaviour { }
     public class Collider : Component { }
     public enum KeyCode { Escape }
